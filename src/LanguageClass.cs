@@ -1,0 +1,381 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.IO;
+using System.Xml;
+
+namespace ModbusMaster
+{
+    /// <summary>
+    /// Both methods read the same Languages.xml under the common application data folder. Each
+    /// label is a LABEL element with an ID attribute and one child element per language, named in
+    /// upper case.
+    /// </summary>
+    public static class LanguageClass
+    {
+        public static string Language;
+
+        /// <summary>
+        /// All five screen objects must already exist, since labels are written straight into their
+        /// controls.
+        /// </summary>
+        public static void ApplyLanguage(string _Language, MainWindow mainWindow, SerialSetup serialSetup, DeviceSetup deviceSetup, Measure measure, ConnectionParametersWindow connectionParametersWindow)
+        {
+            // The path is opened without a try, so a missing file throws out of this method,
+            // unlike RetrieveString. FileShare.ReadWrite lets the file be opened while another
+            // handle has it open.
+            FileStream fs = new FileStream(Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "\\ModbusMaster\\Languages.xml", System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+            XmlDocument xmlDoc = new XmlDocument();
+            // With no resolver, external DTDs and entities in the file are not fetched.
+            xmlDoc.XmlResolver = null;
+            try
+            {
+                xmlDoc.Load(fs);
+            }
+            catch
+            {
+                MessageBox.Show("Invalid language file.");
+                // An unreadable language file ends the whole process, since no screen could be
+                // labelled.
+                System.Environment.Exit(0);
+            }
+
+            XmlNodeList iNodeList = xmlDoc.GetElementsByTagName("LANGUAGES");
+            // The child of the first LANGUAGES element whose text is YES becomes the combo box
+            // selection; if several say YES, the last one wins.
+            for (int i = 0; i < iNodeList[0].ChildNodes.Count; i++)
+            {
+                if (iNodeList[0].ChildNodes[i].InnerText == "YES")
+                {
+                    // In that version the element name is shown in title case, for example ENGLISH
+                    // becomes English.
+                    if (mainWindow.IsFENMETROVersion())
+                        mainWindow.cbLanguage.Text = char.ToUpper(iNodeList[0].ChildNodes[i].Name[0]) + iNodeList[0].ChildNodes[i].Name.Substring(1).ToLower();
+                    else
+                        mainWindow.cbLanguage.Text = iNodeList[0].ChildNodes[i].Name;
+                }
+            }
+
+            iNodeList = xmlDoc.GetElementsByTagName("LABEL");
+            for (int i = 0; i < iNodeList.Count; i++)
+            {
+                int j;
+                String temp = "";
+                for (j = 0; j < iNodeList[i].ChildNodes.Count; j++)
+                {
+                    // The requested language is matched in upper case against the child element
+                    // names, so callers may pass any casing.
+                    if (iNodeList[i].ChildNodes[j].Name == _Language.ToUpper())
+                    {
+                        temp = iNodeList[i].ChildNodes[j].InnerText;
+                        break;
+                    }
+                }
+                // j equals the child count only when no child matched; those labels are skipped,
+                // leaving the current text in place.
+                if (j != iNodeList[i].ChildNodes.Count)
+                {
+                    // Any failure on one label, such as a missing ID attribute, a missing comma or
+                    // a combo box with too few items, is swallowed so the remaining labels still
+                    // apply.
+                    try
+                    {
+                        switch (iNodeList[i].Attributes.GetNamedItem("ID").Value)
+                        {
+                            case "Setup": mainWindow.Setup.Header = temp; break;
+                            case "Devices": mainWindow.Devices.Header = temp; break;
+                            case "tabItemMeasure": mainWindow.tabItemMeasure.Header = temp; break;
+                            case "tabItemGen":
+                                // The text holds two variants separated by a comma, and the
+                                // visibility of the measure tab chooses between them. "A,B" gives
+                                // "A" when it is visible and "B" otherwise. Without a comma the
+                                // first branch throws and is swallowed.
+                                if (mainWindow.tabItemMeasure.Visibility == Visibility.Visible)
+                                {
+                                    mainWindow.tabItemGen.Header = temp.Substring(0, temp.IndexOf(','));
+                                }
+                                else
+                                {
+                                    mainWindow.tabItemGen.Header = temp.Substring(temp.IndexOf(',') + 1);
+                                }
+                                break;
+                            case "tabItemDeviceSetup": mainWindow.tabItemDeviceSetup.Header = temp; break;
+                            case "groupBoxSerialCOM": serialSetup.groupBoxSerialCOM.Header = temp; break;
+                            case "buttonApply":
+                                serialSetup.buttonApply.Content = temp;
+                                connectionParametersWindow.buttonApply.Content = temp;
+                                deviceSetup.btnApplyChanges.Content = temp;
+                                deviceSetup.btnReset.Content = temp;
+                                deviceSetup.btnEnergyCountersReset.Content = temp;
+                                deviceSetup.btnChangeRegisterSet.Content = temp;
+                                break;
+                            case "buttonConnectImage":
+                                {
+                                    // Connect and disconnect share one button, so only the label
+                                    // that matches the current port state is written; reapply
+                                    // after the port state changes.
+                                    if (!mainWindow._COMPort.IsOpen)
+                                    {
+                                        mainWindow.buttonConnect.ToolTip = temp;
+                                        mainWindow.buttonConnectImage.ToolTip = temp;
+                                    }
+                                }
+                                break;
+                            case "buttonDisconnectImage":
+                                {
+                                    if (mainWindow._COMPort.IsOpen)
+                                    {
+                                        mainWindow.buttonConnect.ToolTip = temp;
+                                        mainWindow.buttonConnectImage.ToolTip = temp;
+                                    }
+                                }
+                                break;
+                            case "buttonAddDeviceImage":
+                                {
+                                    mainWindow.buttonAddDevice.ToolTip = temp;
+                                    mainWindow.buttonAddDeviceImage.ToolTip = temp;
+                                }
+                                break;
+                            case "buttonRemoveDeviceImage":
+                                {
+                                    mainWindow.buttonRemoveDevice.ToolTip = temp;
+                                    mainWindow.buttonRemoveDeviceImage.ToolTip = temp;
+                                }
+                                break;
+                            case "DeleteToolTip":
+                                {
+                                    // Only entries under the tree item named Devices are
+                                    // relabelled, and the first context menu entry of each device
+                                    // is assumed to be Delete. Devices added later keep whatever
+                                    // text they were created with.
+                                    foreach (TreeViewItem item1 in mainWindow.treeView1.Items)
+                                    {
+                                        if (item1.Name == "Devices")
+                                        {
+                                            foreach (TreeViewItem item2 in item1.Items)
+                                            {
+                                                (item2.ContextMenu.Items[0] as MenuItem).Header = temp;
+                                            }
+                                        }
+                                    }
+                                }
+                                break;
+                            case "groupBoxSetupDevice":
+                                {
+                                    connectionParametersWindow.groupBoxSetupDevice.Header = temp;
+                                }
+                                break;
+                            case "labelModbusAddress":
+                                {
+                                    connectionParametersWindow.labelModbusAddress.Content = temp;
+                                    deviceSetup.lblChangeParametersModbusAddress.Content = temp;
+                                }
+                                break;
+                            case "labelModbusMode":
+                                {
+                                    connectionParametersWindow.labelModbusMode.Content = temp;
+                                    deviceSetup.lblChangeParametersModbusMode.Content = temp;
+                                }
+                                break;
+                            case "labelIPAddress":
+                                {
+                                    connectionParametersWindow.labelIPAddress.Content = temp;
+                                }
+                                break;
+                            case "groupBoxChangeParameters":
+                                {
+                                    deviceSetup.groupBoxChangeParameters.Header = temp;
+                                }
+                                break;
+                            case "groupBoxPartialCountersManagement":
+                                {
+                                    deviceSetup.groupBoxPartialCountersManagement.Header = temp;
+                                }
+                                break;
+                            case "lblDeviceSetupPartialCounter":
+                                {
+                                    deviceSetup.lblDeviceSetupPartialCounter.Content = temp;
+                                }
+                                break;
+                            case "lblDeviceSetupOperation":
+                                {
+                                    deviceSetup.lblDeviceSetupOperation.Content = temp;
+                                }
+                                break;
+                            // The last item of both combo boxes is the partial counter entry, so
+                            // the item count decides which entry is written.
+                            case "cbPartialCounter":
+                                {
+                                    (deviceSetup.cbPartialCounter.Items[deviceSetup.cbPartialCounter.Items.Count - 1] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbEnergyCountersReset.Items[deviceSetup.cbEnergyCountersReset.Items.Count - 1] as ComboBoxItem).Content = temp;
+                                }
+                                break;
+                            case "Total":
+                                {
+                                    (deviceSetup.cbEnergyCountersReset.Items[0] as ComboBoxItem).Content = temp;
+                                }
+                                break;
+                            case "Tariff":
+                                {
+                                    (deviceSetup.cbEnergyCountersReset.Items[1] as ComboBoxItem).Content = temp + " 1";
+                                    (deviceSetup.cbEnergyCountersReset.Items[2] as ComboBoxItem).Content = temp + " 2";
+                                }
+                                break;
+                            case "Start":
+                                {
+                                    (deviceSetup.cbOperation.Items[0] as ComboBoxItem).Content = temp;
+                                }
+                                break;
+                            case "Stop":
+                                {
+                                    (deviceSetup.cbOperation.Items[1] as ComboBoxItem).Content = temp;
+                                }
+                                break;
+                            case "Reset":
+                                {
+                                    (deviceSetup.cbOperation.Items[2] as ComboBoxItem).Content = temp;
+                                }
+                                break;
+                            case "tabItemRealTime": measure.tabItemRealTime.Header = temp; break;
+                            case "tabItemTotal": measure.tabItemTotal.Header = temp; break;
+                            case "tabItemTariff1": measure.tabItemTariff1.Header = temp; break;
+                            case "tabItemTariff2": measure.tabItemTariff2.Header = temp; break;
+                            case "tabItemPartial": measure.tabItemPartial.Header = temp; break;
+                            case "tabItemBalance": measure.tabItemBalance.Header = temp; break;
+                            case "tabItemOther1": measure.tabItemOther1.Header = temp; break;
+                            case "tabItemCOMModule": measure.tabItemCOMModule.Header = temp; break;
+                            case "tabItemOther2": measure.tabItemOther2.Header = temp; break;
+                            case "buttonInfoImage":
+                                {
+                                    mainWindow.buttonInfo.ToolTip = temp;
+                                    mainWindow.buttonInfoImage.ToolTip = temp;
+                                }
+                                break;
+                            case "buttonExitImage":
+                                {
+                                    mainWindow.buttonExitImage.ToolTip = temp;
+                                    mainWindow.buttonExit.ToolTip = temp;
+                                }
+                                break;
+                            case "FirmwareUpgrade":
+                                {
+                                    deviceSetup.gbFirmwareUpgrade.Header = temp;
+                                }
+                                break;
+                            case "OpenFile":
+                                {
+                                    deviceSetup.btnFirmwareUpgradeOpenFile.Content = temp;
+                                }
+                                break;
+                            case "StartUpgrade":
+                                {
+                                    deviceSetup.btnStartUpgrade.Content = temp;
+                                }
+                                break;
+                            case "gbEnergyCountersReset":
+                                {
+                                    deviceSetup.gbEnergyCountersReset.Header = temp;
+                                }
+                                break;
+                            case "lblEnergyCounterResetCounter":
+                                {
+                                    deviceSetup.lblEnergyCounterResetCounter.Content = temp;
+                                }
+                                break;
+                            case "groupBoxChangeRegister":
+                                {
+                                    deviceSetup.groupBoxChangeRegisterSet.Header = temp;
+                                }
+                                break;
+                            case "registerSet":
+                                {
+                                    // One translation supplies the label with a colon and both set
+                                    // choices, numbered 0 and 1.
+                                    deviceSetup.lblRegisterSet.Content = temp + ":";
+                                    (deviceSetup.cbChangeRegisterSet.Items[0] as ComboBoxItem).Content = temp + " 0";
+                                    (deviceSetup.cbChangeRegisterSet.Items[1] as ComboBoxItem).Content = temp + " 1";
+                                }
+                                break;
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the translation of the LABEL whose ID equals DesiredString in the current
+        /// Language. It returns DesiredString itself when Language is null, the file cannot be
+        /// opened, or no label matches, so untranslated keys show as their IDs. The file is parsed
+        /// again on every call.
+        /// </summary>
+        public static string RetrieveString(String DesiredString)
+        {
+            if (Language != null)
+            {
+                string temp = Language.ToUpper();
+                FileStream fs = null;
+                try
+                {
+                    fs = new FileStream(Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "\\ModbusMaster\\Languages.xml", System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+                }
+                catch (Exception exc)
+                {
+                    // Opening errors are only shown. fs then stays null, the load below fails, and
+                    // the process exits.
+                    MessageBox.Show(exc.ToString());
+                }
+
+                try
+                {
+                    XmlDocument xmlDoc = new XmlDocument();
+                    xmlDoc.XmlResolver = null;
+                    try
+                    {
+                        xmlDoc.Load(fs);
+                    }
+                    catch
+                    {
+                        MessageBox.Show("Invalid language file.");
+                        System.Environment.Exit(0);
+                    }
+
+                    XmlNodeList iNodeList = xmlDoc.GetElementsByTagName("LABEL");
+                    for (int i = 0; i < iNodeList.Count; i++)
+                    {
+                        int j;
+                        String temp2 = "";
+                        for (j = 0; j < iNodeList[i].ChildNodes.Count; j++)
+                        {
+                            if (iNodeList[i].ChildNodes[j].Name == temp)
+                            {
+                                temp2 = iNodeList[i].ChildNodes[j].InnerText;
+                                break;
+                            }
+                        }
+                        // As in ApplyLanguage, labels without a child for this language are
+                        // skipped, so a matching ID with no translation falls through to returning
+                        // the key.
+                        if (j != iNodeList[i].ChildNodes.Count)
+                        {
+                            if (iNodeList[i].Attributes.GetNamedItem("ID").Value == DesiredString)
+                            {
+                                return temp2;
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+            // Reached on a null Language, an exception or no match; the key itself is the fallback
+            // text.
+            return DesiredString;
+        }
+    }
+
+}
