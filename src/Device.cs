@@ -51,10 +51,10 @@ namespace ModbusMaster
         public enum ProcessorType { Unkwown, J11, J13};
         public enum COMModuleType { RS485, Unknown };
         /// <summary>
-        /// The explicit values 0 to 4 let a type be stored or compared as a number; Unknown is 0,
+        /// The explicit values 0 to 5 let a type be stored or compared as a number; Unknown is 0,
         /// the enum's default value.
         /// </summary>
-        public enum InstrumentType { Unknown = 0, EC = 1, COM_Module = 2, EC_1Ph_40A = 3, EC_1Ph_80A = 4};
+        public enum InstrumentType { Unknown = 0, EC = 1, COM_Module = 2, EC_1Ph_40A = 3, EC_1Ph_80A = 4, IEM3100Series = 5};
 
         public ProcessorType ProcType;
         public InstrumentType InstrType;
