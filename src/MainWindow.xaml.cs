@@ -284,8 +284,6 @@ namespace ModbusMaster
                     UpdateDeviceNode(item);
                 }
             }
-            // Another address or mode may reach another instrument, so it is identified again.
-            SettedDevice.communication_active = false;
             RestartPolling();
         }
 
@@ -311,6 +309,9 @@ namespace ModbusMaster
                         bool hasRegisterSet = IdentifyDevice(_MeasDevice);
                         if (CurrentGroup == -1)
                         {
+                            // Device Setup's own Modbus TCP writes may need the device's only
+                            // connection.
+                            CloseTCPClient();
                             if (hasRegisterSet)
                                 deviceSetup.EnableRegSetChanging();
                             else
@@ -622,13 +623,18 @@ namespace ModbusMaster
             }
             catch
             {
-                TcpClient client = _TCPClient;
-                _TCPClient = null;
-                if (client != null)
-                {
-                    client.Close();
-                }
+                CloseTCPClient();
                 return null;
+            }
+        }
+
+        private void CloseTCPClient()
+        {
+            TcpClient client = _TCPClient;
+            _TCPClient = null;
+            if (client != null)
+            {
+                client.Close();
             }
         }
 
@@ -1011,12 +1017,7 @@ namespace ModbusMaster
             }
             SerialPortMutex = new Semaphore(1, 1);
             SerialPortWriteMutex = new Semaphore(1, 1);
-            TcpClient client = _TCPClient;
-            _TCPClient = null;
-            if (client != null)
-            {
-                client.Close();
-            }
+            CloseTCPClient();
         }
 
         /// <summary>
