@@ -637,10 +637,7 @@ namespace ModbusMaster
                                     {
                                         if (btn.Name != "btnChangeRegisterSet")
                                         {
-                                            // The length argument is 7 here. Only the register-set
-                                            // change on a "New" layout passes the full body
-                                            // length.
-                                            tcpMessage = new TCPMessage(0x01, 0x01, 7, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
+                                            tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
                                         }
                                         else
                                         {
@@ -649,7 +646,7 @@ namespace ModbusMaster
                                     }
                                     else
                                     {
-                                        tcpMessage = new TCPMessage(0x01, 0x01, 7, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
+                                        tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
                                     }
 
                                     string ipAddress = _Device.IPAddress.ToString();
