@@ -1021,11 +1021,11 @@ namespace ModbusMaster
         }
 
         /// <summary>
-        /// Polls the shown measure page of the selected device again.
+        /// Polls the measure page of the selected device again, unless Device Setup is shown.
         /// </summary>
         private void RestartPolling()
         {
-            if ((SelectedDevice != null) && tabItemMeasure.IsSelected && (measure.tabControlGroups.SelectedIndex >= 0))
+            if ((SelectedDevice != null) && !tabItemDeviceSetup.IsSelected && (measure.tabControlGroups.SelectedIndex >= 0))
             {
                 QueryDevice(SelectedDevice, measure.tabControlGroups.SelectedIndex);
             }
