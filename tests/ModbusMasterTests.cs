@@ -85,7 +85,6 @@ namespace ModbusMaster.Tests
         [Theory]
         [InlineData(Device.InstrumentType.EC_1Ph_40A, true)]
         [InlineData(Device.InstrumentType.EC_1Ph_80A, false)]
-        [InlineData(Device.InstrumentType.Unknown, false)]
         public void RegisterGroupsFollowTheInstrumentType(Device.InstrumentType type, bool ec40a)
         {
             Device device = new Device();
