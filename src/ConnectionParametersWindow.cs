@@ -37,8 +37,8 @@ namespace ModbusMaster
         #region Methods
 
         /// <summary>
-        /// Loads a device into the form, applies it at once, then selects the matching mode radio;
-        /// an unknown mode falls back to RTU.
+        /// Loads a device into the form, selects the matching mode radio, then applies it; an
+        /// unknown mode falls back to RTU.
         /// </summary>
         public void SetDevice(Device SettedDevice)
         {
@@ -51,9 +51,6 @@ namespace ModbusMaster
             // Two upper-case hex digits, e.g. 17 shows as "11", matching the two-character limit
             // of the address box.
             textBoxModbusAddress.Text = _Device.ModbusAddress.ToString("X2");
-            // Apply runs before the radios are set, so the address check uses whichever mode radio
-            // was checked beforehand.
-            buttonApply_Click(null, null);
             switch (_Device.ModbusMode)
             {
                 case (Device.ModbusModes.RTU):
@@ -96,6 +93,8 @@ namespace ModbusMaster
                     break;
 
             }
+            // Apply runs after the radios are set, so the address check uses the device's mode.
+            buttonApply_Click(null, null);
         }
         public void SetValues(string Values)
         {

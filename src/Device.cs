@@ -912,7 +912,7 @@ namespace ModbusMaster
                     new ModbusRegister("MODBUS MODE", false, 2, 1312          , Message.FunctionCode.ReadHoldingRegister, "R/W", ""),
                     new ModbusRegister("BAUD", false, 2, 1314                 , Message.FunctionCode.ReadHoldingRegister, "R/W", ""),
 
-                    new ModbusRegister("FW REL.2", false, 2, 1536             , Message.FunctionCode.ReadHoldingRegister, "R", ""),
+                    new ModbusRegister("FW REL.2", false, 2, 1536             , Message.FunctionCode.ReadInputRegister, "R", ""),
 
                     new ModbusRegister("Reserved", false, 2, 1316             , Message.FunctionCode.PresetMultipleRegisters, "W", ""),
                     new ModbusRegister("PARTIAL EC", false, 2, 1318           , Message.FunctionCode.ReadHoldingRegister, "R/w", ""),

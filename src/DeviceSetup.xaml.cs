@@ -361,7 +361,7 @@ namespace ModbusMaster
                                 {
                                     Data[0] = 0;
                                     Data[1] = (byte)(cbChangeBaudRate.SelectedIndex + 4);
-                                    LengthInWords = 0x2;
+                                    LengthInWords = 0x1;
                                     Address = 0x515;
                                 }
                                 else
@@ -497,7 +497,7 @@ namespace ModbusMaster
             }
 
             // Runs on a background thread so the UI stays responsive while waiting for the serial
-            // reply. Any exception in here is swallowed, and no message is shown for it.
+            // reply. Any exception in here shows SetupOperationFailed.
             new Thread(new ThreadStart(delegate
             {
                 try
@@ -612,7 +612,7 @@ namespace ModbusMaster
                                     if (btn.Name == "btnApplyChanges")
                                     {
                                         // Thrown inside Invoke. The exception reaches the outer
-                                        // catch, so no message at all is shown.
+                                        // catch, which shows SetupOperationFailed.
                                         throw new Exception("Cannot set registers via Modbus TCP");
                                     }
                                     
@@ -661,6 +661,7 @@ namespace ModbusMaster
                                         str += String.Format("{0:X2}", tcpMessage.MessageArray[i]);
                                     }
                                     MainWindow.dw.WriteLog("[Write TCP]: " + str);
+                                    TCPClient.Close();
                                     if (btn.Name == "btnChangeRegisterSet")
                                     {
                                         switch (cbChangeRegisterSet.SelectedIndex)
@@ -711,7 +712,12 @@ namespace ModbusMaster
                     }));
                 }
                 catch
-                { }
+                {
+                    this.Dispatcher.BeginInvoke(new Action(delegate
+                    {
+                        MessageBox.Show(LanguageClass.RetrieveString("SetupOperationFailed"));
+                    }));
+                }
             })).Start();
         }
 
@@ -1323,6 +1329,7 @@ namespace ModbusMaster
                                                     ErrorCommunicatingWithDevice = false;
                                                     CurrentPosition = 0;
                                                     ExpectedAddress = 0;
+                                                    SequenceStep = IntelSequence.RecordMark;
                                                     if (Stream != null)
                                                     {
                                                         try
@@ -1347,6 +1354,7 @@ namespace ModbusMaster
                                                             Stream.Read();
                                                             FileLength++;
                                                         }
+                                                        Stream.Close();
                                                         Stream = new StreamReader(path);
                                                         progressBarFirmwareUpgrade.Dispatcher.BeginInvoke(new Action(delegate
                                                         {
@@ -1540,6 +1548,10 @@ namespace ModbusMaster
                                                 }
                                                 break;
                                         }
+                                    }
+                                    if (Stream != null)
+                                    {
+                                        Stream.Close();
                                     }
                                     upgradeMutex.Release();
                                     progressBarFirmwareUpgrade.Dispatcher.BeginInvoke(new Action(delegate

@@ -39,6 +39,7 @@ namespace ModbusMaster
                 // labelled.
                 System.Environment.Exit(0);
             }
+            fs.Close();
 
             XmlNodeList iNodeList = xmlDoc.GetElementsByTagName("LANGUAGES");
             // The child of the first LANGUAGES element whose text is YES becomes the combo box
@@ -341,6 +342,7 @@ namespace ModbusMaster
                         MessageBox.Show("Invalid language file.");
                         System.Environment.Exit(0);
                     }
+                    fs.Close();
 
                     XmlNodeList iNodeList = xmlDoc.GetElementsByTagName("LABEL");
                     for (int i = 0; i < iNodeList.Count; i++)

@@ -265,10 +265,11 @@ namespace ModbusMaster
                         continue;
                     }
 
-                    // Set after a load for IEM3100Series devices. Runs once per group and
-                    // re-queries the device each time.
+                    // Set after a load for IEM3100Series devices. Runs once, at the first group
+                    // laid out, so the labels attached to every group's page stay in the array.
                     if (areRegisterLabelsToRecreate)
                     {
+                        areRegisterLabelsToRecreate = false;
                         for (i = 0; i < _Device.MBRegisters.Length; ++i)
                         {
                             RegisterLabels[i] = new Label();

@@ -27,27 +27,21 @@ namespace ModbusMaster
             // bytes give 6 here.
             MessageLength += 2;
 
-            try
+            MessageArray[0] = (byte)(TransactionID >> 8);
+            MessageArray[1] = (byte)(TransactionID & 0xFF);
+            // The protocol identifier bytes are always 0.
+            MessageArray[2] = 0;
+            MessageArray[3] = 0;
+            MessageArray[4] = (byte)(MessageLength >> 8);
+            MessageArray[5] = (byte)(MessageLength & 0xFF);
+            MessageArray[6] = UnitID;
+            MessageArray[7] = (byte)functionCode;
+            // Data shorter than the given length throws here, to the caller.
+            if (Data != null)
+                Buffer.BlockCopy(Data, 0, MessageArray, 8, MessageLength - 2);
 
-            {
-                MessageArray[0] = (byte)(TransactionID >> 8);
-                MessageArray[1] = (byte)(TransactionID & 0xFF);
-                // The protocol identifier bytes are always 0.
-                MessageArray[2] = 0;
-                MessageArray[3] = 0;
-                MessageArray[4] = (byte)(MessageLength >> 8);
-                MessageArray[5] = (byte)(MessageLength & 0xFF);
-                MessageArray[6] = UnitID;
-                MessageArray[7] = (byte)functionCode;
-                if (MessageArray != null)
-                    Buffer.BlockCopy(Data, 0, MessageArray, 8, MessageLength - 2);
-
-                // 6 header bytes plus the counted bytes: 4 data bytes give Length 12.
-                Length = 6 + MessageLength;
-            }
-            catch
-            {
-            }
+            // 6 header bytes plus the counted bytes: 4 data bytes give Length 12.
+            Length = 6 + MessageLength;
         }
 
         public int TransactionID

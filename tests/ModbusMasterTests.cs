@@ -20,6 +20,12 @@ namespace ModbusMaster.Tests
             SerialMessage message = new SerialMessage(0x01, 0, entry.functionCode, entry.Address, entry.SizeInWords, 0, null);
 
             Assert.Equal(new byte[] { 0x01, 0x04, 0x00, 0x00, 0x00, 0x02 }, Frame(message));
+
+            // FW REL.2 of the "New" three-phase table is an input register, as in every other table.
+            entry = Device.MBRegistersNew.Single(register => register.Parameter == "FW REL.2");
+            message = new SerialMessage(0x01, 0, entry.functionCode, entry.Address, entry.SizeInWords, 0, null);
+
+            Assert.Equal(new byte[] { 0x01, 0x04, 0x06, 0x00, 0x00, 0x02 }, Frame(message));
         }
 
         [Fact]
@@ -43,6 +49,11 @@ namespace ModbusMaster.Tests
             Assert.Equal(new byte[] { 0x01, 0x02, 0x00, 0x00, 0x00, 0x0B, 0x11, 0x10 }.Concat(body).ToArray(), Frame(message));
             Assert.Equal(17, message.Length);
             Assert.Equal(7, message.RegisterIndex);
+
+            // No data: the header alone, as SerialMessage does; data shorter than its length: an error.
+            message = new TCPMessage(0, 0x0102, 0, 0x11, Message.FunctionCode.ReadHoldingRegister, null);
+            Assert.Equal(new byte[] { 0x01, 0x02, 0x00, 0x00, 0x00, 0x02, 0x11, 0x03 }, Frame(message));
+            Assert.ThrowsAny<ArgumentException>(() => new TCPMessage(0, 0x0102, body.Length + 2, 0x11, Message.FunctionCode.PresetMultipleRegisters, body));
         }
     }
 
