@@ -54,7 +54,7 @@ namespace ModbusMaster
         /// Set by the read thread when the reply was "OK" or "RES". The block sender resends until
         /// this is set or five silent attempts have passed.
         /// </summary>
-        private bool SomethingWasRed;
+        private bool SomethingWasRead;
         private byte MessageIndex;
         
         /// <summary>
@@ -857,11 +857,11 @@ namespace ModbusMaster
                             }
                             if (SomeByteWasDifferent)
                             {
-                                SomethingWasRed = false;
+                                SomethingWasRead = false;
                                 // Up to five attempts that get no answer at all. A non-empty reply
                                 // other than OK or RES triggers a resend without using up an
                                 // attempt.
-                                while ((!SomethingWasRed) && (Repeats < 5))
+                                while ((!SomethingWasRead) && (Repeats < 5))
                                 {
                                     SendMessage(MessageArray, 256);
                                     StartReadThread();
@@ -900,7 +900,7 @@ namespace ModbusMaster
                         DateTime TimeDelay = DateTime.Now.AddSeconds(3);
                         bool doRepeat = false;
                         Answer = "";
-                        while ((!SomethingWasRed) && (DateTime.Compare(TimeDelay, DateTime.Now) == 1) && (!doRepeat))
+                        while ((!SomethingWasRead) && (DateTime.Compare(TimeDelay, DateTime.Now) == 1) && (!doRepeat))
                         {
                             if (!ParentMainWindow._COMPort.IsOpen)
                             {
@@ -935,7 +935,7 @@ namespace ModbusMaster
                                                     {
                                                         if (Answer.CompareTo("OK") == 0)
                                                         {
-                                                            SomethingWasRed = true;
+                                                            SomethingWasRead = true;
                                                         }
                                                         else
                                                             if (Answer.CompareTo("RES") == 0)
@@ -944,11 +944,11 @@ namespace ModbusMaster
                                                                 // ReadFileThread sees this event and goes back to
                                                                 // the Init stage.
                                                                 initUpgradeEvent.Set();
-                                                                SomethingWasRed = true;
+                                                                SomethingWasRead = true;
                                                             }
                                                             else
                                                             {
-                                                                SomethingWasRed = false;
+                                                                SomethingWasRead = false;
                                                             }
                                                         doRepeat = true;
                                                     }
