@@ -34,13 +34,13 @@ namespace ModbusMaster.Windows
             this.ShowDialog();
         }
 
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
             ShouldRename = false;
             this.Close();
         }
 
-        private void button_Click(object sender, RoutedEventArgs e)
+        private void btnOK_Click(object sender, RoutedEventArgs e)
         {
             // ShouldRename ends true only if the list is non-empty and no name matches exactly
             // (case-sensitive). An empty list leaves it false.
