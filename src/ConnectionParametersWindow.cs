@@ -42,9 +42,7 @@ namespace ModbusMaster
         /// </summary>
         public void SetDevice(Device SettedDevice)
         {
-            // The new instance is replaced straight away, so the form edits the caller's Device
-            // object itself.
-            _Device = new Device();
+            // The form edits the caller's Device object itself.
             _Device =SettedDevice;
             textBoxTCPPort.Text = _Device.TCPPort.ToString();
             textBoxIPAddress.Text = _Device.IPAddress.ToString();
@@ -152,17 +150,17 @@ namespace ModbusMaster
                                     // Horner step: "F7" gives 15*16 + 7 = 247, the largest
                                     // accepted value.
                                     MBAddress *= 16;
-                                    MBAddress += (UInt16)textBoxModbusAddress.Text[i] - '0';
+                                    MBAddress += textBoxModbusAddress.Text[i] - '0';
                                 }
                                 else if (textBoxModbusAddress.Text[i] >= 'A' && textBoxModbusAddress.Text[i] <= 'F')
                                 {
                                     MBAddress *= 16;
-                                    MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'A' + 10;
+                                    MBAddress += textBoxModbusAddress.Text[i] - 'A' + 10;
                                 }
                                 else if (textBoxModbusAddress.Text[i] >= 'a' && textBoxModbusAddress.Text[i] <= 'f')
                                 {
                                     MBAddress *= 16;
-                                    MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'a' + 10;
+                                    MBAddress += textBoxModbusAddress.Text[i] - 'a' + 10;
                                 }
                                 else
                                     throw new Exception();
@@ -271,17 +269,17 @@ namespace ModbusMaster
                                     if (textBoxModbusAddress.Text[i] >= '0' && textBoxModbusAddress.Text[i] <= '9')
                                     {
                                         MBAddress *= 16;
-                                        MBAddress += (UInt16)textBoxModbusAddress.Text[i] - '0';
+                                        MBAddress += textBoxModbusAddress.Text[i] - '0';
                                     }
                                     else if (textBoxModbusAddress.Text[i] >= 'A' && textBoxModbusAddress.Text[i] <= 'F')
                                     {
                                         MBAddress *= 16;
-                                        MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'A' + 10;
+                                        MBAddress += textBoxModbusAddress.Text[i] - 'A' + 10;
                                     }
                                     else if (textBoxModbusAddress.Text[i] >= 'a' && textBoxModbusAddress.Text[i] <= 'f')
                                     {
                                         MBAddress *= 16;
-                                        MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'a' + 10;
+                                        MBAddress += textBoxModbusAddress.Text[i] - 'a' + 10;
                                     }
                                     else
                                         throw new Exception();
@@ -326,17 +324,17 @@ namespace ModbusMaster
                             if (textBoxModbusAddress.Text[i] >= '0' && textBoxModbusAddress.Text[i] <= '9')
                             {
                                 MBAddress *= 16;
-                                MBAddress += (UInt16)textBoxModbusAddress.Text[i] - '0';
+                                MBAddress += textBoxModbusAddress.Text[i] - '0';
                             }
                             else if (textBoxModbusAddress.Text[i] >= 'A' && textBoxModbusAddress.Text[i] <= 'F')
                             {
                                 MBAddress *= 16;
-                                MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'A' + 10;
+                                MBAddress += textBoxModbusAddress.Text[i] - 'A' + 10;
                             }
                             else if (textBoxModbusAddress.Text[i] >= 'a' && textBoxModbusAddress.Text[i] <= 'f')
                             {
                                 MBAddress *= 16;
-                                MBAddress += (UInt16)textBoxModbusAddress.Text[i] - 'a' + 10;
+                                MBAddress += textBoxModbusAddress.Text[i] - 'a' + 10;
                             }
                             else
                                 throw new Exception();

@@ -112,7 +112,6 @@ namespace ModbusMaster
         /// </summary>
         public void SetDevice(Device SettedDevice)
         {
-            _Device = new Device();
             _Device = SettedDevice;
             cbChangeBaudRate.Items.Clear();
             cbChangeBaudRate.Items.Add("300");
@@ -279,19 +278,19 @@ namespace ModbusMaster
                             if ((txtBoxChangeModbusAddress.Text[i] >= '0') && (txtBoxChangeModbusAddress.Text[i] <= '9'))
                             {
                                 Address *= 16;
-                                Address += (byte)txtBoxChangeModbusAddress.Text[i] - (byte)'0';
+                                Address += txtBoxChangeModbusAddress.Text[i] - '0';
                                 continue;
                             }
                             if ((txtBoxChangeModbusAddress.Text[i] >= 'A') && (txtBoxChangeModbusAddress.Text[i] <= 'F'))
                             {
                                 Address *= 16;
-                                Address += (byte)txtBoxChangeModbusAddress.Text[i] - (byte)'A' + 10;
+                                Address += txtBoxChangeModbusAddress.Text[i] - 'A' + 10;
                                 continue;
                             }
                             if ((txtBoxChangeModbusAddress.Text[i] >= 'a') && (txtBoxChangeModbusAddress.Text[i] <= 'f'))
                             {
                                 Address *= 16;
-                                Address += (byte)txtBoxChangeModbusAddress.Text[i] - (byte)'a' + 10;
+                                Address += txtBoxChangeModbusAddress.Text[i] - 'a' + 10;
                                 continue;
                             }
                             throw new Exception();
@@ -324,7 +323,7 @@ namespace ModbusMaster
                             Data[0] = 0;
                             Data[1] = byte.Parse(txtBoxChangeModbusAddress.Text, System.Globalization.NumberStyles.HexNumber); /*Modbus address*/
                             Data[2] = 0;
-                            Data[3] = (rbChangeRTU.IsChecked == true) ? (byte)1 : (byte)0; ; /*MB mode*/
+                            Data[3] = (rbChangeRTU.IsChecked == true) ? (byte)1 : (byte)0; /*MB mode*/
                             Data[4] = 0;
                             // The device baud code is the index in the full list plus one: 300
                             // gives 1, 9600 gives 6, and 115200 gives 10.
@@ -623,7 +622,7 @@ namespace ModbusMaster
                                     byte[] messageData = new byte[5+LengthInWords*2];
                                     messageData[0x00] = (byte)((Address >> 8) & 0xFF);
                                     messageData[0x01] = (byte)(Address & 0xFF);
-                                    messageData[0x02] = (byte)((LengthInWords >> 8) & 0xFF); ;
+                                    messageData[0x02] = (byte)((LengthInWords >> 8) & 0xFF);
                                     messageData[0x03] = (byte)(LengthInWords & 0xFF);
                                     messageData[0x04] = (byte)(LengthInWords * 2);
 
@@ -632,22 +631,7 @@ namespace ModbusMaster
                                         messageData[0x05 + i] = Data[i];
                                     }
 
-                                    TCPMessage tcpMessage;
-                                    if ((_Device.MBRegisters == Device.MBRegistersNew) || (_Device.MBRegisters == Device.MBRegistersNew_1ph_80A) || (_Device.MBRegisters == Device.MBRegistersNew_1ph_40A))
-                                    {
-                                        if (btn.Name != "btnChangeRegisterSet")
-                                        {
-                                            tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
-                                        }
-                                        else
-                                        {
-                                            tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
-                                        }
-                                    }
-                                    else
-                                    {
-                                        tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
-                                    }
+                                    TCPMessage tcpMessage = new TCPMessage(0x01, 0x01, messageData.Length, _Device.ModbusAddress, Message.FunctionCode.PresetMultipleRegisters, messageData);
 
                                     string ipAddress = _Device.IPAddress.ToString();
 

@@ -108,7 +108,7 @@ namespace ModbusMaster
                                 string[] measures = Values.Split(' ');
                                 // decimal.Parse and ToString use the current culture, so the
                                 // decimal separator follows the machine settings.
-                                num = decimal.Parse(measures[1].ToString());
+                                num = decimal.Parse(measures[1]);
                                 // Scales by 1/1000 to one decimal (Math.Round on decimal rounds
                                 // half to even): 230512 becomes 230.5.
                                 num = Math.Round(num / 1000, 1);
@@ -160,7 +160,7 @@ namespace ModbusMaster
                             {
                                 decimal num;
                                 string[] measures = Values.Split(' ');
-                                num = decimal.Parse(measures[1].ToString());
+                                num = decimal.Parse(measures[1]);
                                 // Scales by 1/1000 to three decimals: 1234567 becomes 1234.567.
                                 num = Math.Round(num / 1000, 3);
                                 measures[1] = num.ToString();
@@ -189,7 +189,7 @@ namespace ModbusMaster
                             {
                                 decimal num;
                                 string[] measures = Values.Split(' ');
-                                num = decimal.Parse(measures[1].ToString());
+                                num = decimal.Parse(measures[1]);
                                 // Same scaling as above but to two decimals: 1234567 becomes
                                 // 1234.57.
                                 num = Math.Round(num / 1000, 2);
