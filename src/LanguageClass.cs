@@ -61,14 +61,14 @@ namespace ModbusMaster
             for (int i = 0; i < iNodeList.Count; i++)
             {
                 int j;
-                String temp = "";
+                String translation = "";
                 for (j = 0; j < iNodeList[i].ChildNodes.Count; j++)
                 {
                     // The requested language is matched in upper case against the child element
                     // names, so callers may pass any casing.
                     if (iNodeList[i].ChildNodes[j].Name == _Language.ToUpper())
                     {
-                        temp = iNodeList[i].ChildNodes[j].InnerText;
+                        translation = iNodeList[i].ChildNodes[j].InnerText;
                         break;
                     }
                 }
@@ -83,9 +83,9 @@ namespace ModbusMaster
                     {
                         switch (iNodeList[i].Attributes.GetNamedItem("ID").Value)
                         {
-                            case "Setup": mainWindow.Setup.Header = temp; break;
-                            case "Devices": mainWindow.Devices.Header = temp; break;
-                            case "tabItemMeasure": mainWindow.tabItemMeasure.Header = temp; break;
+                            case "Setup": mainWindow.Setup.Header = translation; break;
+                            case "Devices": mainWindow.Devices.Header = translation; break;
+                            case "tabItemMeasure": mainWindow.tabItemMeasure.Header = translation; break;
                             case "tabItemGen":
                                 // The text holds two variants separated by a comma, and the
                                 // visibility of the measure tab chooses between them. "A,B" gives
@@ -93,22 +93,22 @@ namespace ModbusMaster
                                 // first branch throws and is swallowed.
                                 if (mainWindow.tabItemMeasure.Visibility == Visibility.Visible)
                                 {
-                                    mainWindow.tabItemGen.Header = temp.Substring(0, temp.IndexOf(','));
+                                    mainWindow.tabItemGen.Header = translation.Substring(0, translation.IndexOf(','));
                                 }
                                 else
                                 {
-                                    mainWindow.tabItemGen.Header = temp.Substring(temp.IndexOf(',') + 1);
+                                    mainWindow.tabItemGen.Header = translation.Substring(translation.IndexOf(',') + 1);
                                 }
                                 break;
-                            case "tabItemDeviceSetup": mainWindow.tabItemDeviceSetup.Header = temp; break;
-                            case "groupBoxSerialCOM": serialSetup.groupBoxSerialCOM.Header = temp; break;
+                            case "tabItemDeviceSetup": mainWindow.tabItemDeviceSetup.Header = translation; break;
+                            case "groupBoxSerialCOM": serialSetup.groupBoxSerialCOM.Header = translation; break;
                             case "buttonApply":
-                                serialSetup.buttonApply.Content = temp;
-                                connectionParametersWindow.buttonApply.Content = temp;
-                                deviceSetup.btnApplyChanges.Content = temp;
-                                deviceSetup.btnReset.Content = temp;
-                                deviceSetup.btnEnergyCountersReset.Content = temp;
-                                deviceSetup.btnChangeRegisterSet.Content = temp;
+                                serialSetup.buttonApply.Content = translation;
+                                connectionParametersWindow.buttonApply.Content = translation;
+                                deviceSetup.btnApplyChanges.Content = translation;
+                                deviceSetup.btnReset.Content = translation;
+                                deviceSetup.btnEnergyCountersReset.Content = translation;
+                                deviceSetup.btnChangeRegisterSet.Content = translation;
                                 break;
                             case "buttonConnectImage":
                                 {
@@ -117,8 +117,8 @@ namespace ModbusMaster
                                     // after the port state changes.
                                     if (!mainWindow._COMPort.IsOpen)
                                     {
-                                        mainWindow.buttonConnect.ToolTip = temp;
-                                        mainWindow.buttonConnectImage.ToolTip = temp;
+                                        mainWindow.buttonConnect.ToolTip = translation;
+                                        mainWindow.buttonConnectImage.ToolTip = translation;
                                     }
                                 }
                                 break;
@@ -126,21 +126,21 @@ namespace ModbusMaster
                                 {
                                     if (mainWindow._COMPort.IsOpen)
                                     {
-                                        mainWindow.buttonConnect.ToolTip = temp;
-                                        mainWindow.buttonConnectImage.ToolTip = temp;
+                                        mainWindow.buttonConnect.ToolTip = translation;
+                                        mainWindow.buttonConnectImage.ToolTip = translation;
                                     }
                                 }
                                 break;
                             case "buttonAddDeviceImage":
                                 {
-                                    mainWindow.buttonAddDevice.ToolTip = temp;
-                                    mainWindow.buttonAddDeviceImage.ToolTip = temp;
+                                    mainWindow.buttonAddDevice.ToolTip = translation;
+                                    mainWindow.buttonAddDeviceImage.ToolTip = translation;
                                 }
                                 break;
                             case "buttonRemoveDeviceImage":
                                 {
-                                    mainWindow.buttonRemoveDevice.ToolTip = temp;
-                                    mainWindow.buttonRemoveDeviceImage.ToolTip = temp;
+                                    mainWindow.buttonRemoveDevice.ToolTip = translation;
+                                    mainWindow.buttonRemoveDeviceImage.ToolTip = translation;
                                 }
                                 break;
                             case "DeleteToolTip":
@@ -155,7 +155,7 @@ namespace ModbusMaster
                                         {
                                             foreach (TreeViewItem item2 in item1.Items)
                                             {
-                                                (item2.ContextMenu.Items[0] as MenuItem).Header = temp;
+                                                (item2.ContextMenu.Items[0] as MenuItem).Header = translation;
                                             }
                                         }
                                     }
@@ -163,138 +163,138 @@ namespace ModbusMaster
                                 break;
                             case "groupBoxSetupDevice":
                                 {
-                                    connectionParametersWindow.groupBoxSetupDevice.Header = temp;
+                                    connectionParametersWindow.groupBoxSetupDevice.Header = translation;
                                 }
                                 break;
                             case "labelModbusAddress":
                                 {
-                                    connectionParametersWindow.labelModbusAddress.Content = temp;
-                                    deviceSetup.lblChangeParametersModbusAddress.Content = temp;
+                                    connectionParametersWindow.labelModbusAddress.Content = translation;
+                                    deviceSetup.lblChangeParametersModbusAddress.Content = translation;
                                 }
                                 break;
                             case "labelModbusMode":
                                 {
-                                    connectionParametersWindow.labelModbusMode.Content = temp;
-                                    deviceSetup.lblChangeParametersModbusMode.Content = temp;
+                                    connectionParametersWindow.labelModbusMode.Content = translation;
+                                    deviceSetup.lblChangeParametersModbusMode.Content = translation;
                                 }
                                 break;
                             case "labelIPAddress":
                                 {
-                                    connectionParametersWindow.labelIPAddress.Content = temp;
+                                    connectionParametersWindow.labelIPAddress.Content = translation;
                                 }
                                 break;
                             case "groupBoxChangeParameters":
                                 {
-                                    deviceSetup.groupBoxChangeParameters.Header = temp;
+                                    deviceSetup.groupBoxChangeParameters.Header = translation;
                                 }
                                 break;
                             case "groupBoxPartialCountersManagement":
                                 {
-                                    deviceSetup.groupBoxPartialCountersManagement.Header = temp;
+                                    deviceSetup.groupBoxPartialCountersManagement.Header = translation;
                                 }
                                 break;
                             case "lblDeviceSetupPartialCounter":
                                 {
-                                    deviceSetup.lblDeviceSetupPartialCounter.Content = temp;
+                                    deviceSetup.lblDeviceSetupPartialCounter.Content = translation;
                                 }
                                 break;
                             case "lblDeviceSetupOperation":
                                 {
-                                    deviceSetup.lblDeviceSetupOperation.Content = temp;
+                                    deviceSetup.lblDeviceSetupOperation.Content = translation;
                                 }
                                 break;
                             // The last item of both combo boxes is the partial counter entry, so
                             // the item count decides which entry is written.
                             case "cbPartialCounter":
                                 {
-                                    (deviceSetup.cbPartialCounter.Items[deviceSetup.cbPartialCounter.Items.Count - 1] as ComboBoxItem).Content = temp;
-                                    (deviceSetup.cbEnergyCountersReset.Items[deviceSetup.cbEnergyCountersReset.Items.Count - 1] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbPartialCounter.Items[deviceSetup.cbPartialCounter.Items.Count - 1] as ComboBoxItem).Content = translation;
+                                    (deviceSetup.cbEnergyCountersReset.Items[deviceSetup.cbEnergyCountersReset.Items.Count - 1] as ComboBoxItem).Content = translation;
                                 }
                                 break;
                             case "Total":
                                 {
-                                    (deviceSetup.cbEnergyCountersReset.Items[0] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbEnergyCountersReset.Items[0] as ComboBoxItem).Content = translation;
                                 }
                                 break;
                             case "Tariff":
                                 {
-                                    (deviceSetup.cbEnergyCountersReset.Items[1] as ComboBoxItem).Content = temp + " 1";
-                                    (deviceSetup.cbEnergyCountersReset.Items[2] as ComboBoxItem).Content = temp + " 2";
+                                    (deviceSetup.cbEnergyCountersReset.Items[1] as ComboBoxItem).Content = translation + " 1";
+                                    (deviceSetup.cbEnergyCountersReset.Items[2] as ComboBoxItem).Content = translation + " 2";
                                 }
                                 break;
                             case "Start":
                                 {
-                                    (deviceSetup.cbOperation.Items[0] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbOperation.Items[0] as ComboBoxItem).Content = translation;
                                 }
                                 break;
                             case "Stop":
                                 {
-                                    (deviceSetup.cbOperation.Items[1] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbOperation.Items[1] as ComboBoxItem).Content = translation;
                                 }
                                 break;
                             case "Reset":
                                 {
-                                    (deviceSetup.cbOperation.Items[2] as ComboBoxItem).Content = temp;
+                                    (deviceSetup.cbOperation.Items[2] as ComboBoxItem).Content = translation;
                                 }
                                 break;
-                            case "tabItemRealTime": measure.tabItemRealTime.Header = temp; break;
-                            case "tabItemTotal": measure.tabItemTotal.Header = temp; break;
-                            case "tabItemTariff1": measure.tabItemTariff1.Header = temp; break;
-                            case "tabItemTariff2": measure.tabItemTariff2.Header = temp; break;
-                            case "tabItemPartial": measure.tabItemPartial.Header = temp; break;
-                            case "tabItemBalance": measure.tabItemBalance.Header = temp; break;
-                            case "tabItemOther1": measure.tabItemOther1.Header = temp; break;
-                            case "tabItemCOMModule": measure.tabItemCOMModule.Header = temp; break;
-                            case "tabItemOther2": measure.tabItemOther2.Header = temp; break;
+                            case "tabItemRealTime": measure.tabItemRealTime.Header = translation; break;
+                            case "tabItemTotal": measure.tabItemTotal.Header = translation; break;
+                            case "tabItemTariff1": measure.tabItemTariff1.Header = translation; break;
+                            case "tabItemTariff2": measure.tabItemTariff2.Header = translation; break;
+                            case "tabItemPartial": measure.tabItemPartial.Header = translation; break;
+                            case "tabItemBalance": measure.tabItemBalance.Header = translation; break;
+                            case "tabItemOther1": measure.tabItemOther1.Header = translation; break;
+                            case "tabItemCOMModule": measure.tabItemCOMModule.Header = translation; break;
+                            case "tabItemOther2": measure.tabItemOther2.Header = translation; break;
                             case "buttonInfoImage":
                                 {
-                                    mainWindow.buttonInfo.ToolTip = temp;
-                                    mainWindow.buttonInfoImage.ToolTip = temp;
+                                    mainWindow.buttonInfo.ToolTip = translation;
+                                    mainWindow.buttonInfoImage.ToolTip = translation;
                                 }
                                 break;
                             case "buttonExitImage":
                                 {
-                                    mainWindow.buttonExitImage.ToolTip = temp;
-                                    mainWindow.buttonExit.ToolTip = temp;
+                                    mainWindow.buttonExitImage.ToolTip = translation;
+                                    mainWindow.buttonExit.ToolTip = translation;
                                 }
                                 break;
                             case "FirmwareUpgrade":
                                 {
-                                    deviceSetup.gbFirmwareUpgrade.Header = temp;
+                                    deviceSetup.gbFirmwareUpgrade.Header = translation;
                                 }
                                 break;
                             case "OpenFile":
                                 {
-                                    deviceSetup.btnFirmwareUpgradeOpenFile.Content = temp;
+                                    deviceSetup.btnFirmwareUpgradeOpenFile.Content = translation;
                                 }
                                 break;
                             case "StartUpgrade":
                                 {
-                                    deviceSetup.btnStartUpgrade.Content = temp;
+                                    deviceSetup.btnStartUpgrade.Content = translation;
                                 }
                                 break;
                             case "gbEnergyCountersReset":
                                 {
-                                    deviceSetup.gbEnergyCountersReset.Header = temp;
+                                    deviceSetup.gbEnergyCountersReset.Header = translation;
                                 }
                                 break;
                             case "lblEnergyCounterResetCounter":
                                 {
-                                    deviceSetup.lblEnergyCounterResetCounter.Content = temp;
+                                    deviceSetup.lblEnergyCounterResetCounter.Content = translation;
                                 }
                                 break;
                             case "groupBoxChangeRegister":
                                 {
-                                    deviceSetup.groupBoxChangeRegisterSet.Header = temp;
+                                    deviceSetup.groupBoxChangeRegisterSet.Header = translation;
                                 }
                                 break;
                             case "registerSet":
                                 {
                                     // One translation supplies the label with a colon and both set
                                     // choices, numbered 0 and 1.
-                                    deviceSetup.lblRegisterSet.Content = temp + ":";
-                                    (deviceSetup.cbChangeRegisterSet.Items[0] as ComboBoxItem).Content = temp + " 0";
-                                    (deviceSetup.cbChangeRegisterSet.Items[1] as ComboBoxItem).Content = temp + " 1";
+                                    deviceSetup.lblRegisterSet.Content = translation + ":";
+                                    (deviceSetup.cbChangeRegisterSet.Items[0] as ComboBoxItem).Content = translation + " 0";
+                                    (deviceSetup.cbChangeRegisterSet.Items[1] as ComboBoxItem).Content = translation + " 1";
                                 }
                                 break;
                         }
@@ -316,7 +316,7 @@ namespace ModbusMaster
         {
             if (Language != null)
             {
-                string temp = Language.ToUpper();
+                string languageName = Language.ToUpper();
                 FileStream fs = null;
                 try
                 {
@@ -348,12 +348,12 @@ namespace ModbusMaster
                     for (int i = 0; i < iNodeList.Count; i++)
                     {
                         int j;
-                        String temp2 = "";
+                        String translation = "";
                         for (j = 0; j < iNodeList[i].ChildNodes.Count; j++)
                         {
-                            if (iNodeList[i].ChildNodes[j].Name == temp)
+                            if (iNodeList[i].ChildNodes[j].Name == languageName)
                             {
-                                temp2 = iNodeList[i].ChildNodes[j].InnerText;
+                                translation = iNodeList[i].ChildNodes[j].InnerText;
                                 break;
                             }
                         }
@@ -364,7 +364,7 @@ namespace ModbusMaster
                         {
                             if (iNodeList[i].Attributes.GetNamedItem("ID").Value == DesiredString)
                             {
-                                return temp2;
+                                return translation;
                             }
                         }
                     }
