@@ -1346,8 +1346,7 @@ namespace ModbusMaster
         }
 
         /// <summary>
-        /// Reads and writes _SerialNumber, the same field the class calls _SerialNumber, under the
-        /// name COMSerialNumber.
+        /// Reads and writes _SerialNumber under the name COMSerialNumber.
         /// </summary>
         public string COMSerialNumber
         {
